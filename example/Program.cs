@@ -139,7 +139,7 @@ public static class Scenes
 public static class Program
 {
 	// A quarter second a frame, so that play time adds up exactly.
-	static void Frames (float seconds)
+	public static void Frames (float seconds)
 	{
 		for (float t = 0; t < seconds; t += 0.25f)
 		{

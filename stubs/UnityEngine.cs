@@ -7,6 +7,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 
+// The tests count the objects of a scene.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo ("Tests")]
+
 namespace UnityEngine
 {
 	public struct Vector3
