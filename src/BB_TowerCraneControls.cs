@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 
 public class BB_TowerCraneControls : MonoBehaviour 
 {
@@ -31,7 +32,7 @@ public class BB_TowerCraneControls : MonoBehaviour
 
 	void Update ()
 	{
-		Vert2 = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Vertical2");
+		Vert2 = CrossPlatformInputManager.GetAxis("Vertical2");
 		
 
 
@@ -39,16 +40,16 @@ public class BB_TowerCraneControls : MonoBehaviour
 		// limit; input that points past a limit is ignored.
 		if((Vert2 > 0 && HookBaseLimit > HookBaseLimit_Min) || (Vert2 < 0 && HookBaseLimit < HookBaseLimit_Max))
 		{
-		HookBase.transform.Translate(-Vector3.up * UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Vertical2") * Time.deltaTime * 10f,Space.Self);
+			HookBase.transform.Translate(-Vector3.up * Vert2 * Time.deltaTime * 10f,Space.Self);
 			HookBaseLimit -= Vert2 * Time.deltaTime;
 		}
 
 
-		Hor2 = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Horizontal2");
+		Hor2 = CrossPlatformInputManager.GetAxis("Horizontal2");
 		// Slewing is unlimited, at 40 degrees per second at full input.
 		TowerBase.transform.Rotate (Vector3.up * Hor2 * Time.deltaTime * 40f, Space.World);
 
-		VertHook = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("VerticalHookPosition");
+		VertHook = CrossPlatformInputManager.GetAxis("VerticalHookPosition");
 		
 		// The hook is only driven while it is inside the height band of 13 to 41; the clamps
 		// further down catch any overshoot.
@@ -59,22 +60,22 @@ public class BB_TowerCraneControls : MonoBehaviour
 
 		// The first ray is cast upward from Offset below the hook, and the second downward from
 		// the crane.
-		RaycastHit[] hits2 = Physics.RaycastAll(Hook.transform.position - Vector3.up*Offset, Vector3.up, 100);
-		RaycastHit[] hits3 = Physics.RaycastAll(transform.position, Vector3.down, 100);
+		RaycastHit[] hookHits = Physics.RaycastAll(Hook.transform.position - Vector3.up*Offset, Vector3.up, 100);
+		RaycastHit[] craneHits = Physics.RaycastAll(transform.position, Vector3.down, 100);
 
 
 		// Reset every frame, so the lift below only applies while no layer-14 object is under the
 		// crane.
 		PlacedPiece = false;
-		for(int j =0; j < hits3.Length; j++)
+		for(int j =0; j < craneHits.Length; j++)
 		{
-			if(hits3[j].collider.gameObject.layer == 14) PlacedPiece = true;
+			if(craneHits[j].collider.gameObject.layer == 14) PlacedPiece = true;
 		}
 
-		for(int i =0; i < hits2.Length; i++)
+		for(int i =0; i < hookHits.Length; i++)
 		{
 
-			if(hits2[i].collider.gameObject.layer == 13 && !PlacedPiece)
+			if(hookHits[i].collider.gameObject.layer == 13 && !PlacedPiece)
 			{
 				// Each layer-13 hit lifts the hook by another 10 units per second, so several hits
 				// add up.
@@ -86,7 +87,7 @@ public class BB_TowerCraneControls : MonoBehaviour
 		if(Hook.transform.position.y <13) Hook.transform.position = new Vector3(Hook.transform.position.x, 13, Hook.transform.position.z);
 		
 		
-		Moving = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Moving");
+		Moving = CrossPlatformInputManager.GetAxis("Moving");
 		
 		
 		// Moves the crane along world Z, limited to the range from 385 to 416.
