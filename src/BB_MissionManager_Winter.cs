@@ -84,11 +84,11 @@ public class BB_MissionManager_Winter : MonoBehaviour
 			}
 			else
 			{
-				Targets[CurrentTarget].gameObject.SetActive(true);
+				Targets[CurrentTarget].SetActive(true);
 				
 				// A copy of the next slot's object becomes the carried piece, spawned at the crane
 				// with the slot's own rotation.
-				SinglePiece = Instantiate(Targets[CurrentTarget], Crane.transform.position, Targets[CurrentTarget].transform.rotation) as GameObject;
+				SinglePiece = Instantiate(Targets[CurrentTarget], Crane.transform.position, Targets[CurrentTarget].transform.rotation);
 
 
 				Bounds b = SinglePiece.GetComponent<MeshFilter>().mesh.bounds;
@@ -104,7 +104,7 @@ public class BB_MissionManager_Winter : MonoBehaviour
 				Targets[CurrentTarget].GetComponent<Renderer>().material.mainTexture = RedTexture;
 				// Layer 14 is the layer the crane controls look for below the crane; hits on it
 				// stop the hook from being pushed up by layer-13 objects.
-				Targets[CurrentTarget].gameObject.layer = 14;
+				Targets[CurrentTarget].layer = 14;
 				// The slot becomes a trigger, so the carried piece can pass into it without
 				// bouncing off.
 				Targets[CurrentTarget].GetComponent<Collider>().isTrigger = true;
@@ -343,9 +343,9 @@ public class BB_MissionManager_Winter : MonoBehaviour
 		}
 		Targets[0].SetActive(true);
 
-		SinglePiece = Instantiate(Targets[0], Crane.transform.position, Targets[0].transform.rotation) as GameObject;
+		SinglePiece = Instantiate(Targets[0], Crane.transform.position, Targets[0].transform.rotation);
 
-		Targets[0].gameObject.layer = 14;
+		Targets[0].layer = 14;
 
 
 		Bounds b = SinglePiece.GetComponent<MeshFilter>().mesh.bounds;

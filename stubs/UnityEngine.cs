@@ -146,7 +146,6 @@ namespace UnityEngine
 		public int layer;
 		public bool activeSelf { get; private set; }
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject (string name)
 		{
