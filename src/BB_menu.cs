@@ -215,53 +215,53 @@ public class BB_menu : MonoBehaviour
 	}
 	// selectors
 
-	public void Butt_SelectLocation (int q)
+	public void Butt_SelectLocation (int location)
 	{
-		ChosenLocation = q;
+		ChosenLocation = location;
 			ArrangeBridges ();
 
-		LANRIDORFlurry.Instance.pSetEventKeyVal ("Tap select location", q.ToString());
+		LANRIDORFlurry.Instance.pSetEventKeyVal ("Tap select location", location.ToString());
 	}
 
-	public void Butt_SelectBridge (int q)
+	public void Butt_SelectBridge (int bridge)
 	{
 		// An unowned bridge is a purchase attempt rather than a selection. A missing cost key
 		// reads as 0, which makes that bridge free.
-		if(PlayerPrefs.GetInt ("BridgeLock" + ChosenLocation + "_" + q, 0) == 0)
+		if(PlayerPrefs.GetInt ("BridgeLock" + ChosenLocation + "_" + bridge, 0) == 0)
 		{
 			// buy bridge 
 			
-			if(money >= PlayerPrefs.GetInt ("BridgeCost" + ChosenLocation + "_" + q, 0))
+			if(money >= PlayerPrefs.GetInt ("BridgeCost" + ChosenLocation + "_" + bridge, 0))
 			{
-				PlayerPrefs.SetInt ("BridgeLock" + ChosenLocation + "_" + q, 1);
+				PlayerPrefs.SetInt ("BridgeLock" + ChosenLocation + "_" + bridge, 1);
 				// Buying opens the first level of the bridge (0 stars).
-				PlayerPrefs.SetInt ("LevelStars" + ChosenLocation + "_" + q + "_" + 0, 0);
+				PlayerPrefs.SetInt ("LevelStars" + ChosenLocation + "_" + bridge + "_" + 0, 0);
 				
-				money -= PlayerPrefs.GetInt ("BridgeCost" + ChosenLocation + "_" + q, 0);
+				money -= PlayerPrefs.GetInt ("BridgeCost" + ChosenLocation + "_" + bridge, 0);
 				
 				PlayerPrefs.SetInt ("money", money);
 
 				ArrangeBridges ();
-				LANRIDORFlurry.Instance.pSetEventNameKeyVal ("Succesfully buy bridge (location, bridge)", ChosenLocation.ToString(), q.ToString());
+				LANRIDORFlurry.Instance.pSetEventNameKeyVal ("Succesfully buy bridge (location, bridge)", ChosenLocation.ToString(), bridge.ToString());
 			}
 			// This event is sent on every attempt, including successful ones.
-			LANRIDORFlurry.Instance.pSetEventNameKeyVal ("Trying to buy bridge (location, bridge)", ChosenLocation.ToString(), q.ToString());
+			LANRIDORFlurry.Instance.pSetEventNameKeyVal ("Trying to buy bridge (location, bridge)", ChosenLocation.ToString(), bridge.ToString());
 		}
 		else
 		{
-			ChosenBridge = q;
+			ChosenBridge = bridge;
 			
 			BridgePanel.SetActive (false);
 			LevelsPanel.SetActive (true);
 			ArrangeLevels ();
-			LANRIDORFlurry.Instance.pSetEventNameKeyVal ("Select bridge (location, bridge)", ChosenLocation.ToString(), q.ToString());
+			LANRIDORFlurry.Instance.pSetEventNameKeyVal ("Select bridge (location, bridge)", ChosenLocation.ToString(), bridge.ToString());
 		}
 	
 	}
 	
-	public void Butt_SelectLevel(int q)
+	public void Butt_SelectLevel(int level)
 	{
-		ChosenLevel = q;
+		ChosenLevel = level;
 		
 		PlayerPrefs.SetInt ("ChosenLocation", ChosenLocation);
 		PlayerPrefs.SetInt ("ChosenBridge", ChosenBridge);
@@ -303,7 +303,7 @@ public class BB_menu : MonoBehaviour
 			{
 				UI_Bridges[i].transform.GetChild(1).gameObject.SetActive (true);
 				UI_BridgeCost[i].SetActive (true);
-				UI_BridgeCost[i].GetComponent<Text>().text = "$" + PlayerPrefs.GetInt("BridgeCost" + ChosenLocation + "_" + i).ToString ();
+				UI_BridgeCost[i].GetComponent<Text>().text = "$" + PlayerPrefs.GetInt("BridgeCost" + ChosenLocation + "_" + i);
 				
 			}
 			else
@@ -393,9 +393,7 @@ public class BB_menu : MonoBehaviour
 				PlayerPrefs.SetInt("LevelStars" + ChosenLocation + "_" + ChosenBridge + "_" + i, 4);
 			}
 
-			int kk = PlayerPrefs.GetInt("LevelStars" + ChosenLocation + "_" + ChosenBridge + "_" + i, 4);
-
-			if(kk == 4)
+			if(PlayerPrefs.GetInt("LevelStars" + ChosenLocation + "_" + ChosenBridge + "_" + i, 4) == 4)
 			{
 				UI_Levels[i].transform.GetChild(2).gameObject.SetActive (true);
 				UI_Levels[i].GetComponent<Button>().interactable = false;
