@@ -1,4 +1,4 @@
-// The crane's and the rope's jobs, on the crane of scene 2 as example/ builds it.
+// Tests of the crane's controls and its rope, on the crane of scene 2 as example/ builds it.
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;

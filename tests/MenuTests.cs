@@ -1,4 +1,4 @@
-// The menu's jobs, through scene 0 as example/ builds it.
+// Tests of the menu, through scene 0 as example/ builds it.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The winter mission's jobs, through scene 2 as example/ builds it.
+// Tests of the winter mission, through scene 2 as example/ builds it.
 using System.Linq;
 using UnityEngine;
 using Xunit;
